@@ -362,6 +362,8 @@ public class playerManager : MonoBehaviour
         {
             maxPower = 500;
         }
+        // The generator reads this to fill up to the Power Pack's cap.
+        secondaryPower = maxPower == 1500;
         currrentPower = currrentPower + change;
         if (currrentPower > maxPower)
         {
