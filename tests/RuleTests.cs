@@ -46,12 +46,18 @@ public class RuleTests
         play.Put(play.TM.generator, 1, 0).doAction();
         Assert.Equal(500, play.pm.currrentPower);
 
+        play.Put(play.TM.battery, 1, 0).doAction();
+        Assert.Equal(500, play.pm.currrentPower);
+
         play.pm.partTwo = "Power Pack";
         play.pm.changePower(2000);
         Assert.Equal(1500, play.pm.currrentPower);
         play.pm.currrentPower = 100;
         play.Put(play.TM.generator, 0, 1).doAction();
         Assert.Equal(1500, play.pm.currrentPower);
+        play.pm.currrentPower = 100;
+        play.Put(play.TM.battery, 0, -1).doAction();
+        Assert.Equal(225, play.pm.currrentPower);
 
         play.pm.changePower(-1500);
         Assert.True(play.game.lose.activeInHierarchy);
@@ -166,14 +172,17 @@ public class RuleTests
     }
 
     [Fact]
-    public void OpeningDoorsAndChestsLeavesTheirRemainsAndCostsPower()
+    public void OpeningDoorsChestsAndTrapsLeavesTheirRemainsAndCostsPower()
     {
         var play = Play.Tutorial();
         play.pm.partOne = "Grinder";
+        play.pm.partTwo = "Electric Zapper";
         play.pm.mm = new materialManager();
         play.Use(play.Put(play.TM.chest, 1, 0));
         play.Use(play.Put(play.TM.lightDoor, 0, 1));
-        Assert.Equal(500 - 25 - 25, play.pm.currrentPower);
+        play.Use(play.Put(play.TM.powerTrap, 0, -1));
+        Assert.Equal(500 - 25 - 25 - 50, play.pm.currrentPower);
+        Assert.Empty(Play.Interactions("powerTrap"));
         Assert.Equal(5, play.pm.mm.metal + play.pm.mm.acid + play.pm.mm.bolts + play.pm.mm.rubber + play.pm.mm.circuits);
         Assert.Empty(Play.Interactions("chest"));
         Assert.Empty(Play.Interactions("lightDoor"));
