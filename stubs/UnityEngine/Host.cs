@@ -83,12 +83,7 @@ namespace UnityEngine
         // One frame: Start where not yet called, Update, OnGUI, coroutines, deferred Destroys, time.
         public static void Frame()
         {
-            var behaviours = new List<MonoBehaviour>();
-            foreach (GameObject g in objects.ToArray())
-                if (g.activeInHierarchy)
-                    foreach (Component c in g.components)
-                        if (c is MonoBehaviour b && b.enabled)
-                            behaviours.Add(b);
+            MonoBehaviour[] behaviours = Array.FindAll(Object.FindObjectsOfType<MonoBehaviour>(), b => b.enabled);
             foreach (MonoBehaviour b in behaviours)
                 if (Runs(b) && started.Add(b))
                     Send(b, "Start");

@@ -32,20 +32,15 @@ namespace UnityEngine
             hitInfo = default;
             Vector3 d = direction.normalized;
             float nearest = float.PositiveInfinity;
-            foreach (GameObject g in Host.objects)
+            foreach (Collider collider in Object.FindObjectsOfType<Collider>())
             {
-                if ((layerMask & (1 << g.layer)) == 0 || !g.activeInHierarchy)
+                if ((layerMask & (1 << collider.gameObject.layer)) == 0)
                     continue;
-                foreach (Component c in g.components)
+                float t = Enter(origin, d, collider.transform.position, collider.size * 0.5f);
+                if (t <= maxDistance && t < nearest)
                 {
-                    if (!(c is Collider collider))
-                        continue;
-                    float t = Enter(origin, d, g.transform.position, collider.size * 0.5f);
-                    if (t <= maxDistance && t < nearest)
-                    {
-                        nearest = t;
-                        hitInfo = new RaycastHit { collider = collider, point = origin + d * t };
-                    }
+                    nearest = t;
+                    hitInfo = new RaycastHit { collider = collider, point = origin + d * t };
                 }
             }
             return !float.IsPositiveInfinity(nearest);
