@@ -125,7 +125,9 @@ public class gameManager : MonoBehaviour {
         GameObject cam = GameObject.FindGameObjectWithTag("Player").transform.GetChild(0).gameObject;
         foreach(GameObject all in allInts)
         {
-            all.GetComponent<interactionObject>().meshNotice.SetActive(false);
+            GameObject notice = all.GetComponent<interactionObject>().meshNotice;
+            if (notice != null)
+                notice.SetActive(false);
         }
         //if interacting with something exiting switches
         if (player.isInteracting)

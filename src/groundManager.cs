@@ -281,9 +281,8 @@ public class groundManager : MonoBehaviour
             int pos = Random.Range(0, randomBuilds.Length);
 
             movementCaster fetch = randomBuilds[pos].GetComponent<movementCaster>();
-            // Case sensitive here, unlike the counting passes, so only spots written exactly
-            // "Random" are used.
-            if (fetch.specialInfo == "Random")
+            // Lowercased as in the counting passes, so every spot counted above can be used.
+            if (fetch.specialInfo.ToLower() == "random")
             {
                 requiresRadar = false;
                 rare = false;

@@ -31,9 +31,9 @@ public class interactionObject : MonoBehaviour {
 
 		//Turn of the notice on every interactionObject. This means that even if the player awakens a radar interaction, no extra notice will remain.
 		GameObject[] interactionObjects = GameObject.FindGameObjectsWithTag("interaction");
-		// Every object tagged "interaction" must carry an interactionObject with a meshNotice set,
-		// or this loop throws before any action runs.
-		foreach(GameObject interaction in interactionObjects){ interaction.GetComponent<interactionObject>().meshNotice.SetActive(false); }
+		// Every object tagged "interaction" must carry an interactionObject; one without a meshNotice,
+		// which Start allows, is skipped.
+		foreach(GameObject interaction in interactionObjects){ GameObject notice = interaction.GetComponent<interactionObject>().meshNotice; if(notice != null){ notice.SetActive(false); } }
 
 
 		//"box" does the push box function. (see below), the destroys itself.
@@ -277,7 +277,8 @@ public class interactionObject : MonoBehaviour {
 			collectedObject("reforcer", true);
 			CS.mm.reforcer--;	
 		}
-
+		// An empty chest never reaches collectedObject, so it is removed here as well.
+		Destroy(gameObject);
 
 
 	}

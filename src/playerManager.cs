@@ -627,11 +627,11 @@ public class playerManager : MonoBehaviour
     }
     public void craftPart()
     {
-        // Crafting a part already fitted is refused; in the first two slots either slot counts as
-        // a duplicate.
+        // Crafting a part already fitted, used or not, is refused; in the first two slots either
+        // slot counts as a duplicate.
         if (partChangeType == "partTwo" || partChangeType == "partOne")
         {
-            if (partTwo == CMS[partNumChange].itemName || partOne == CMS[partNumChange].itemName)
+            if (partTwo.Replace("(Used)", string.Empty) == CMS[partNumChange].itemName || partOne.Replace("(Used)", string.Empty) == CMS[partNumChange].itemName)
             {
                 return;
             }

@@ -38,7 +38,18 @@ public class JobTests
     [Fact]
     public void NewGameGivesRandomPartsAndAGeneratedIsland()
     {
-        var play = Play.Island(seed: 3);
+        var play = new Play(played: true, seed: 3);
+        // The pieces may spell their spots "random" in any case.
+        groundManager ground = play.scene.ground;
+        foreach (GameObject piece in ground.largeQuater.Concat(ground.largeHalf).Concat(ground.largeTri).Concat(ground.largeFull))
+            for (int q = 0; q < piece.transform.childCount; q++)
+                for (int t = 0; t < piece.transform.GetChild(q).childCount; t++)
+                {
+                    movementCaster spot = piece.transform.GetChild(q).GetChild(t).GetComponent<movementCaster>();
+                    if (spot != null && spot.specialInfo == "Random")
+                        spot.specialInfo = "random";
+                }
+        play.Press("playBox");
         playerManager pm = play.pm;
         Assert.Contains(pm.partOne, bodyParts);
         Assert.Contains(pm.partTwo, bodyParts);
@@ -128,14 +139,16 @@ public class JobTests
     public void InteractionHighlightsNeighboursAndActsOnAClickedNotice()
     {
         var play = Play.Tutorial();
+        // A helper needs no notice.
+        Play.Interactions("helper")[0].meshNotice = null;
         for (int i = 0; i < 3; i++)
             play.Step(1, 0);
         play.Press("interactionButton");
-        var shown = Play.All<interactionObject>().Where(io => io.meshNotice.activeInHierarchy).Select(io => io.info).OrderBy(s => s);
+        var shown = Play.All<interactionObject>().Where(io => io.meshNotice != null && io.meshNotice.activeInHierarchy).Select(io => io.info).OrderBy(s => s);
         Assert.Equal(new[] { "generator", "metal", "plant" }, shown);
         play.Press("interactionButton");
         Assert.False(play.pm.isInteracting);
-        Assert.DoesNotContain(Play.All<interactionObject>(), io => io.meshNotice.activeInHierarchy);
+        Assert.DoesNotContain(Play.All<interactionObject>(), io => io.meshNotice != null && io.meshNotice.activeInHierarchy);
 
         play.Use(Play.Interactions("metal")[0]);
         Assert.Equal(5, play.pm.mm.metal);
