@@ -121,11 +121,11 @@ public class gameManager : MonoBehaviour {
     public void setInteractionWindow()
     {
         //pair array and disable all mesh notices before re-enabling based off location
-        GameObject[] allInts = GameObject.FindGameObjectsWithTag("interaction");
-        GameObject cam = GameObject.FindGameObjectWithTag("Player").transform.GetChild(0).gameObject;
-        foreach(GameObject all in allInts)
+        GameObject[] interactions = GameObject.FindGameObjectsWithTag("interaction");
+        GameObject pivot = GameObject.FindGameObjectWithTag("Player").transform.GetChild(0).gameObject;
+        foreach(GameObject interaction in interactions)
         {
-            GameObject notice = all.GetComponent<interactionObject>().meshNotice;
+            GameObject notice = interaction.GetComponent<interactionObject>().meshNotice;
             if (notice != null)
                 notice.SetActive(false);
         }
@@ -141,24 +141,24 @@ public class gameManager : MonoBehaviour {
 
         // Four rays from the player's first child, one per horizontal axis direction, each 1.2
         // long; any hit counts and pass totals the hits that qualify.
-        if (Physics.Raycast(cam.transform.position, new Vector3(1, 0, 0), out hit, 1.2f, interactionChecker))
+        if (Physics.Raycast(pivot.transform.position, new Vector3(1, 0, 0), out hit, 1.2f, interactionChecker))
         {
             // The hit collider's parent must carry the interactionObject; if it is missing,
             // checkIfInteractible returns 0.
             interactionObject detail = hit.collider.gameObject.transform.parent.GetComponent<interactionObject>();
             pass += checkIfInteractible(detail);
         }
-        if (Physics.Raycast(cam.transform.position, new Vector3(-1, 0, 0), out hit, 1.2f, interactionChecker))
+        if (Physics.Raycast(pivot.transform.position, new Vector3(-1, 0, 0), out hit, 1.2f, interactionChecker))
         {
             interactionObject detail = hit.collider.gameObject.transform.parent.GetComponent<interactionObject>();
             pass +=  checkIfInteractible(detail);
         }
-        if (Physics.Raycast(cam.transform.position, new Vector3(0, 0, 1), out hit, 1.2f, interactionChecker))
+        if (Physics.Raycast(pivot.transform.position, new Vector3(0, 0, 1), out hit, 1.2f, interactionChecker))
         {
             interactionObject detail = hit.collider.gameObject.transform.parent.GetComponent<interactionObject>();
             pass += checkIfInteractible(detail);
         }
-        if (Physics.Raycast(cam.transform.position, new Vector3(0, 0, -1), out hit, 1.2f, interactionChecker))
+        if (Physics.Raycast(pivot.transform.position, new Vector3(0, 0, -1), out hit, 1.2f, interactionChecker))
         {
             interactionObject detail = hit.collider.gameObject.transform.parent.GetComponent<interactionObject>();
             pass += checkIfInteractible(detail);
@@ -176,7 +176,7 @@ public class gameManager : MonoBehaviour {
     private int checkIfInteractible(interactionObject IO)
     {
         bool pass = false;
-        GameObject cam = GameObject.FindGameObjectWithTag("Player").transform.GetChild(0).gameObject;
+        GameObject pivot = GameObject.FindGameObjectWithTag("Player").transform.GetChild(0).gameObject;
 
         if (IO == null)
         {
@@ -246,9 +246,9 @@ public class gameManager : MonoBehaviour {
                 RaycastHit ramp;
                 // The 0.5 gap decides which axis the player is on; the ray points from the box
                 // away from the player.
-                if (Mathf.Abs(cam.transform.position.x - IO.transform.position.x) > .5f)
+                if (Mathf.Abs(pivot.transform.position.x - IO.transform.position.x) > .5f)
                 {
-                    if (cam.transform.position.x > IO.transform.position.x)
+                    if (pivot.transform.position.x > IO.transform.position.x)
                     {
                         if (Physics.Raycast(IO.transform.position, new Vector3(-1, 0, 0), out ramp, 1, movementChecker))
                         {
@@ -265,9 +265,9 @@ public class gameManager : MonoBehaviour {
                         }
                     }
                 }
-                if (Mathf.Abs(cam.transform.position.z - IO.transform.position.z) > .5f)
+                if (Mathf.Abs(pivot.transform.position.z - IO.transform.position.z) > .5f)
                 {
-                    if (cam.transform.position.z > IO.transform.position.z)
+                    if (pivot.transform.position.z > IO.transform.position.z)
                     {
                         if (Physics.Raycast(IO.transform.position, new Vector3(0, 0, -1), out ramp, 1, movementChecker))
                         {
@@ -348,17 +348,17 @@ public class gameManager : MonoBehaviour {
             // Transport is 9..11 (Wheels, Fans, Tracks); the two body parts are 0..8, never
             // Wheels, Fans or Tracks.
             int Transport = Random.Range(9, 12);
-            int AAA = Random.Range(0, 9);
-            int BBB = Random.Range(0, 9);
+            int firstPart = Random.Range(0, 9);
+            int secondPart = Random.Range(0, 9);
 
             // Redraw until the two body parts differ.
-            while(AAA == BBB)
+            while(firstPart == secondPart)
             {
-                BBB = Random.Range(0, 9);
+                secondPart = Random.Range(0, 9);
             }
 
-            data.partOne = startEquipment(AAA);
-            data.partTwo = startEquipment(BBB);
+            data.partOne = startEquipment(firstPart);
+            data.partTwo = startEquipment(secondPart);
             data.partThree = startEquipment(Transport);
             // Fans add 100 energy and a Power Pack adds 750, so a Fans plus Power Pack robot
             // starts with 1200 to 1249.
