@@ -181,26 +181,25 @@ public class groundManager : MonoBehaviour
             }
         }
 
-        ///caller;
         int rando = 4;
         // With rando fixed at 4, only the box branch runs, so one box gets the valley box and
         // every valley gets a plain valley piece, never a bridge.
-        int callerPosition = -1;
+        int crossingPosition = -1;
 
         if (rando <= 1)
         {
-            callerPosition = Random.Range(0, valleys.Length);
+            crossingPosition = Random.Range(0, valleys.Length);
         }
         else if (rando <= 7)
         {
             // With no boxes, Range(0, 0) returns 0, and the box loop below never runs, so nothing
             // is placed.
-            callerPosition = Random.Range(0, boxes.Length);
+            crossingPosition = Random.Range(0, boxes.Length);
         }
 
         for (int i = 0; i < valleys.Length; i++)
         {
-            if (i == callerPosition && rando <= 1)
+            if (i == crossingPosition && rando <= 1)
             {
                 GameObject bridge = Instantiate(TM.bridge);
                 bridge.transform.position = valleys[i].transform.position;
@@ -223,19 +222,19 @@ public class groundManager : MonoBehaviour
         {
             for (int i = 0; i < boxes.Length; i++)
             {
-                if (i == callerPosition)
+                if (i == crossingPosition)
                 {
-                    GameObject caller = Instantiate(TM.valleybox);
-                    caller.transform.position = boxes[i].transform.position + new Vector3(0, .25f, 0);
-                    caller.transform.rotation = Quaternion.Euler(-90, 0, 0);
+                    GameObject valleyBox = Instantiate(TM.valleybox);
+                    valleyBox.transform.position = boxes[i].transform.position + new Vector3(0, .25f, 0);
+                    valleyBox.transform.rotation = Quaternion.Euler(-90, 0, 0);
 
                     // The box point is blocked and retagged so it is not treated as a plain box
                     // again.
                     boxes[i].GetComponent<movementCaster>().canMove = false;
                     boxes[i].GetComponent<movementCaster>().specialInfo = "valleyBox";
-                    boxes[i].GetComponent<movementCaster>().objectTied = caller;
+                    boxes[i].GetComponent<movementCaster>().objectTied = valleyBox;
 
-                    caller.transform.parent = subFolderInteractions.transform;
+                    valleyBox.transform.parent = subFolderInteractions.transform;
                 }
             }
         }
@@ -244,20 +243,20 @@ public class groundManager : MonoBehaviour
         {
             // Light door with chance 1 in 4; otherwise heavy door with 1 in 4 of the rest, 3 in 16
             // overall; the remaining 9 in 16 stay bare.
-            int auto = Random.Range(0, 4);
-            if (auto == 1)
+            int rand = Random.Range(0, 4);
+            if (rand == 1)
             {
-                GameObject LightDoors = Instantiate(TM.lightDoor);
-                LightDoors.transform.position = i.transform.position;
-                LightDoors.transform.rotation = i.transform.rotation;
-                LightDoors.transform.parent = i.transform;
+                GameObject lightDoor = Instantiate(TM.lightDoor);
+                lightDoor.transform.position = i.transform.position;
+                lightDoor.transform.rotation = i.transform.rotation;
+                lightDoor.transform.parent = i.transform;
             }
             else if (Random.Range(0, 4) == 1)
             {
-                GameObject HeavyDoors = Instantiate(TM.heavyDoor);
-                HeavyDoors.transform.position = i.transform.position;
-                HeavyDoors.transform.rotation = i.transform.rotation;
-                HeavyDoors.transform.parent = i.transform; ;
+                GameObject heavyDoor = Instantiate(TM.heavyDoor);
+                heavyDoor.transform.position = i.transform.position;
+                heavyDoor.transform.rotation = i.transform.rotation;
+                heavyDoor.transform.parent = i.transform;
             }
         }
 
@@ -332,16 +331,16 @@ public class groundManager : MonoBehaviour
                 GO = Instantiate(TM.generator);
             }
 
-            Vector3 cock = callerObject.transform.position;
+            Vector3 groundPoint = callerObject.transform.position;
             RaycastHit hit;
 
             // Casts from 3 above to 3 below the point onto the ground layer so the item sits on
             // the surface; with no hit it stays at the point.
             if (Physics.Linecast(callerObject.transform.position + new Vector3(0, 3, 0), callerObject.transform.position + new Vector3(0, -3, 0), out hit, groundOnly))
             {
-                cock = hit.point;
+                groundPoint = hit.point;
             }
-            GO.transform.position = cock;
+            GO.transform.position = groundPoint;
             // One of four quarter turns, so it lines up with the grid.
             GO.transform.rotation = Quaternion.Euler(-90, 0, 90 * Random.Range(0, 4));
             GO.transform.parent = MadeGround.transform;
@@ -354,7 +353,7 @@ public class groundManager : MonoBehaviour
     /// </summary>
     private void createResource(GameObject position, bool requiresRadar, bool rare)
     {
-        GameObject Object;
+        GameObject resource;
 
         if (rare)
         {
@@ -362,7 +361,7 @@ public class groundManager : MonoBehaviour
             {
                 // A chest blocks its spot, unlike loose resources.
                 position.GetComponent<movementCaster>().canMove = false;
-                Object = Instantiate(TM.chest);
+                resource = Instantiate(TM.chest);
             }
             else
             {
@@ -370,23 +369,23 @@ public class groundManager : MonoBehaviour
                 switch (rando)
                 {
                     case 0:
-                        Object = Instantiate(TM.conductor);
+                        resource = Instantiate(TM.conductor);
                         break;
 
                     case 1:
-                        Object = Instantiate(TM.grease);
+                        resource = Instantiate(TM.grease);
                         break;
 
                     case 2:
-                        Object = Instantiate(TM.reforcer);
+                        resource = Instantiate(TM.reforcer);
                         break;
 
                     case 3:
-                        Object = Instantiate(TM.battery);
+                        resource = Instantiate(TM.battery);
                         break;
 
                     default:
-                        Object = Instantiate(TM.cpu);
+                        resource = Instantiate(TM.cpu);
                         break;
                 }
             }
@@ -397,39 +396,39 @@ public class groundManager : MonoBehaviour
             switch (rando)
             {
                 case 0:
-                    Object = Instantiate(TM.acid);
+                    resource = Instantiate(TM.acid);
                     break;
 
                 case 1:
-                    Object = Instantiate(TM.bolts);
+                    resource = Instantiate(TM.bolts);
                     break;
 
                 case 2:
-                    Object = Instantiate(TM.metal);
+                    resource = Instantiate(TM.metal);
                     break;
 
                 case 3:
-                    Object = Instantiate(TM.rubber);
+                    resource = Instantiate(TM.rubber);
                     break;
 
                 default:
-                    Object = Instantiate(TM.circuits);
+                    resource = Instantiate(TM.circuits);
                     break;
             }
         }
 
         RaycastHit hit;
-        Vector3 zero = position.transform.position;
+        Vector3 groundPoint = position.transform.position;
         if (Physics.Linecast(position.transform.position + new Vector3(0, 3, 0), position.transform.position + new Vector3(0, -3, 0), out hit, groundOnly))
         {
-            zero = hit.point;
+            groundPoint = hit.point;
         }
-        Object.transform.position = zero;
+        resource.transform.position = groundPoint;
 
-        Object.transform.rotation = Quaternion.Euler(-90, 0, Random.Range(0, 360));
-        Object.transform.parent = MadeGround.transform;
+        resource.transform.rotation = Quaternion.Euler(-90, 0, Random.Range(0, 360));
+        resource.transform.parent = MadeGround.transform;
 
-        interactionObject temp = Object.GetComponent<interactionObject>();
+        interactionObject temp = resource.GetComponent<interactionObject>();
         // Chests keep their own radar setting; only other resources take the passed flag.
         if (temp.info != "chest")
         {
@@ -467,12 +466,12 @@ public class groundManager : MonoBehaviour
         }
 
         RaycastHit hit;
-        Vector3 zero = position.transform.position;
+        Vector3 groundPoint = position.transform.position;
         if (Physics.Linecast(position.transform.position + new Vector3(0, 3, 0), position.transform.position + new Vector3(0, -3, 0), out hit, groundOnly))
         {
-            zero = hit.point;
+            groundPoint = hit.point;
         }
-        trap.transform.position = zero;
+        trap.transform.position = groundPoint;
 
         trap.transform.rotation = Quaternion.Euler(-90, 0, Random.Range(0, 360));
         trap.transform.parent = MadeGround.transform;
