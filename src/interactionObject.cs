@@ -355,19 +355,19 @@ public class interactionObject : MonoBehaviour {
 	//This function handles every trap
 	public void runAction(){
 		playerManager PM = GameObject.FindGameObjectWithTag("GameController").GetComponent<playerManager>();
-		playerHelper robotParts = GameObject.FindGameObjectWithTag("Player").GetComponent<playerHelper>();
+		playerHelper helper = GameObject.FindGameObjectWithTag("Player").GetComponent<playerHelper>();
 
 		//handle power traps
 		if(info == "powerTrap")
 		{
 			if(PM.partOne == "Armour"){
 				PM.partOne = "Armour(Used)";
-				robotParts.RP.armour.SetActive(false);
-				robotParts.RP.armourBroken.SetActive(true);
+				helper.RP.armour.SetActive(false);
+				helper.RP.armourBroken.SetActive(true);
 			}else if(PM.partTwo == "Armour"){
 				PM.partTwo = "Armour(Used)";
-				robotParts.RP.armour.SetActive(false);
-				robotParts.RP.armourBroken.SetActive(true);
+				helper.RP.armour.SetActive(false);
+				helper.RP.armourBroken.SetActive(true);
 			}else{
 				// Integer halving with no armour: 125 becomes 62 and 1 becomes 0. Armour absorbs
 				// one trap and is then marked "(Used)".
@@ -376,11 +376,11 @@ public class interactionObject : MonoBehaviour {
 			
 			info = "powerTrap(Used)";
 			PM.changePower(0);
-			GameObject plasticThing = Instantiate(createObject);
+			GameObject remains = Instantiate(createObject);
 
-			plasticThing.transform.position = gameObject.transform.position;
-			plasticThing.transform.rotation = gameObject.transform.rotation;
-			plasticThing.transform.parent = gameObject.transform.parent;
+			remains.transform.position = gameObject.transform.position;
+			remains.transform.rotation = gameObject.transform.rotation;
+			remains.transform.parent = gameObject.transform.parent;
 
 			Destroy(gameObject);			
 		}
@@ -396,12 +396,12 @@ public class interactionObject : MonoBehaviour {
 		{
 			if(PM.partOne == "Armour"){
 				PM.partOne = "Armour(Used)";
-				robotParts.RP.armour.SetActive(false);
-				robotParts.RP.armourBroken.SetActive(true);
+				helper.RP.armour.SetActive(false);
+				helper.RP.armourBroken.SetActive(true);
 			}else if(PM.partTwo == "Armour"){
 				PM.partTwo = "Armour(Used)";
-				robotParts.RP.armour.SetActive(false);
-				robotParts.RP.armourBroken.SetActive(true);
+				helper.RP.armour.SetActive(false);
+				helper.RP.armourBroken.SetActive(true);
 			}else{
 				// Without armour, common materials drop by 2 and rare ones by 1, and each is then
 				// clamped at 0.
@@ -429,11 +429,11 @@ public class interactionObject : MonoBehaviour {
 			// Renaming info before Destroy keeps the trap from firing again within this frame.
 			info = "materialTrap(Used)";
 			PM.materialGUIUpdate();
-			GameObject plasticThing = Instantiate(createObject);
+			GameObject remains = Instantiate(createObject);
 
-			plasticThing.transform.position = gameObject.transform.position;
-			plasticThing.transform.rotation = gameObject.transform.rotation;
-			plasticThing.transform.parent = gameObject.transform.parent;
+			remains.transform.position = gameObject.transform.position;
+			remains.transform.rotation = gameObject.transform.rotation;
+			remains.transform.parent = gameObject.transform.parent;
 
 			Destroy(gameObject);			
 		}
@@ -445,19 +445,19 @@ public class interactionObject : MonoBehaviour {
 			//ready the wheels of needed
 			if(PM.partThree == "Wheels" && info == "movementTrap"){
 				PM.partThree = "Wheels(Popped)";
-				robotParts.RP.wheels.SetActive(false);
-				robotParts.RP.wheelsPopped.SetActive(true);
+				helper.RP.wheels.SetActive(false);
+				helper.RP.wheelsPopped.SetActive(true);
 			}
 
 			//didduring this function trigger any leftover triggered
 			if(!info.Contains("Trap") && createObject != null){
 				
 				//destroyying the trigger
-				GameObject I_E_T = Instantiate(createObject);
+				GameObject remains = Instantiate(createObject);
 
-				I_E_T.transform.position = gameObject.transform.position;
-				I_E_T.transform.rotation = gameObject.transform.rotation;
-				I_E_T.transform.parent = gameObject.transform.parent;
+				remains.transform.position = gameObject.transform.position;
+				remains.transform.rotation = gameObject.transform.rotation;
+				remains.transform.parent = gameObject.transform.parent;
 				
 				Destroy(gameObject);
 			}
