@@ -193,9 +193,9 @@ public class playerManager : MonoBehaviour
         int mousePositionX = (int)Input.mousePosition.x;
         int mousePositionY = (int)Input.mousePosition.y;
         // Centre box is the middle fifth each way, e.g. on 1000 px wide x between 400 and 600.
-        int middleOfScreenVertical = Screen.height / 5;
-        int middleOfScreenHortizonal = Screen.width / 5;
-        if (mousePositionX < middleOfScreenHortizonal * 3 && mousePositionY < middleOfScreenVertical * 3 && mousePositionX > middleOfScreenHortizonal * 2 && mousePositionY > middleOfScreenVertical * 2)
+        int fifthOfScreenVertical = Screen.height / 5;
+        int fifthOfScreenHorizontal = Screen.width / 5;
+        if (mousePositionX < fifthOfScreenHorizontal * 3 && mousePositionY < fifthOfScreenVertical * 3 && mousePositionX > fifthOfScreenHorizontal * 2 && mousePositionY > fifthOfScreenVertical * 2)
         {
             isMoving = false;
             openPlayerMenu();
@@ -271,28 +271,28 @@ public class playerManager : MonoBehaviour
         int mousePositionY = (int)Input.mousePosition.y;
         // Screen split into thirds; only the four corners give a direction and the screen is read
         // diagonally, e.g. bottom-left is -x and top-right is +x.
-        int middleOfScreenVertical = Screen.height / 3;
-        int middleOfScreenHortizonal = Screen.width / 3;
+        int thirdOfScreenVertical = Screen.height / 3;
+        int thirdOfScreenHorizontal = Screen.width / 3;
         RaycastHit hit;
         Vector3 direction = Vector3.zero;
-        if (mousePositionX < middleOfScreenHortizonal)
+        if (mousePositionX < thirdOfScreenHorizontal)
         {
-            if (mousePositionY < middleOfScreenVertical)
+            if (mousePositionY < thirdOfScreenVertical)
             {
                 direction = new Vector3(-1, 0, 0);
             }
-            else if (mousePositionY > middleOfScreenVertical * 2)
+            else if (mousePositionY > thirdOfScreenVertical * 2)
             {
                 direction = new Vector3(0, 0, 1);
             }
         }
-        else if (mousePositionX > middleOfScreenHortizonal * 2)
+        else if (mousePositionX > thirdOfScreenHorizontal * 2)
         {
-            if (mousePositionY < middleOfScreenVertical)
+            if (mousePositionY < thirdOfScreenVertical)
             {
                 direction = new Vector3(0, 0, -1);
             }
-            else if (mousePositionY > middleOfScreenVertical * 2)
+            else if (mousePositionY > thirdOfScreenVertical * 2)
             {
                 direction = new Vector3(1, 0, 0);
             }
@@ -526,19 +526,19 @@ public class playerManager : MonoBehaviour
     }
     public void changePartSelector()
     {
-        foreach (craftingMenuStats CMSS in CMS)
+        foreach (craftingMenuStats stats in CMS)
         {
-            if (CMSS.itemName == partOne)
+            if (stats.itemName == partOne)
             {
-                UI.partOne.sprite = CMSS.image;
+                UI.partOne.sprite = stats.image;
             }
-            if (CMSS.itemName == partTwo)
+            if (stats.itemName == partTwo)
             {
-                UI.partTwo.sprite = CMSS.image;
+                UI.partTwo.sprite = stats.image;
             }
-            if (CMSS.itemName == partThree)
+            if (stats.itemName == partThree)
             {
-                UI.partThree.sprite = CMSS.image;
+                UI.partThree.sprite = stats.image;
             }
         }
         UI.craftingMain.SetActive(false);
